@@ -1,0 +1,191 @@
+using System;
+
+using PrivilegeManager.AdvMessageAction;
+
+namespace PrivilegeManager.AdvMessageAction.Helpers
+{
+    /// <summary>
+    /// Takes the HTML string built in AdvMessageActionProgram and dynamically builds the parametized elements
+    /// such as the user name and the app name. Also, this was moved out of the other, as it did not have
+    /// access to the items in the registry, and was less complicated than trying to figure out why it could not
+    /// see the items within the registry, as the other class did. Basically, this is just another Helper class initially
+    /// used to make reformatting of data easier, but was later used to resolve the lack of accessibility to the registry data 
+    /// in the program class for the "Display Advanced Message" scripted action. 
+    /// </summary>
+    class HtmlTokenReplacer
+    {
+        /// <summary>
+        /// Add the target attribute to the end of the hyperlink tag. Needed since the WPF WebBrowser component
+        /// opens a popup, which is inherently not allowed in a Windows Forms based application.
+        /// </summary>
+        /// <param name="htmlVal">The value of the HTML text being sent to the browser</param>
+        /// <param name="startpoint">where to start modifying the string, since the replacement will change 
+        /// the string</param>
+        /// <returns></returns>
+        private static string AddTarget(string htmlVal, ref int startpoint)
+        {
+            // NOTE: do not know why, but this does not work if "ref=" is not found. INvestigated possibility of making the 
+            // string from instance of "ref=" to the quotation after it a variable, but could not get it to work. "ref=" needs
+            // be in the A HREF tag, as does the ">" that ends the hyperlink tag.
+            int startIdx = htmlVal.IndexOf("ref=", startpoint);
+
+            // The search starts four characters past "ref=", so the closing ">" found is the one
+            // ending this tag. If "ref=" is absent, startIdx is -1 and the later Substring calls
+            // fail with an exception.
+            int endIdx = htmlVal.IndexOf(">", startIdx + 4);
+
+            // Grab the string between the ref="http://" and the ">". This is the same as the hyperlink.
+            string substr = htmlVal.Substring(startIdx + 4, (endIdx-startIdx)-3);
+
+            // target has already been set if this is false.
+            if (false == substr.Contains("target"))
+            {
+                // Set the target. 
+                string newstr = substr.Replace(">", " target=\"_blank\">");
+
+                // Take the string before the start of the hyperlinnk and then stick the hyperlink right after it.
+                string frontStr = htmlVal.Substring(0, startIdx + 4);
+
+                // Stick the suffix after the end. 
+                string backStr = htmlVal.Substring(endIdx + 1);
+
+                // Recombine the string. End result: string before hyperlink text appears + text with hyperlink + 
+                // suffix of string. 
+                htmlVal = frontStr + newstr + backStr;
+            }
+
+            // New start point becomes the end index. Replacing the > will change the length of the total string,
+            // so we can no longer use the old value.
+            startpoint = endIdx;
+
+            // The caller's loop ends only when startpoint has moved past the last "href=".
+            return htmlVal;
+        }
+
+        /// <summary>
+        /// Take the value of the HTML provided and then modify it to match what we need in the WPF environment.
+        /// </summary>
+        /// <param name="htmlVal"></param>
+        /// <returns></returns>
+        public static string reformatHtml(string htmlVal, string procNameStr)
+        {
+            // This placeholder is returned only when htmlVal is null or empty. Any other input
+            // comes back processed, even if an exception stopped processing partway.
+            string rtnString = "<html>Test</html>";
+
+            if (string.IsNullOrEmpty(htmlVal) == true)
+            {
+                return rtnString;
+            }
+
+            // The fallback name keeps the {{app-name}} token from being replaced with an empty
+            // bold tag.
+            if (string.IsNullOrEmpty(procNameStr) == true)
+            {
+                procNameStr = "TestProcess";
+            }
+
+            // Get username info. so this can be replaced in the string.
+            string loginNameLwr = Environment.UserName.ToLower();
+            string domainNameLwr = Environment.UserDomainName.ToLower();
+
+            domainNameLwr += "\\";
+            domainNameLwr += loginNameLwr;
+
+            // Replace the app name and the user name
+            string appNameStr = "<b>";
+            appNameStr += procNameStr;
+            appNameStr += "</b>";
+
+            try
+            {
+                // The tokens are replaced before the markup edits below, so the inserted names go
+                // through the same later replacements.
+                htmlVal = htmlVal.Replace("{{app-name}}", appNameStr);
+
+                string userNameStr = "<b>";
+                userNameStr += domainNameLwr;
+                userNameStr += "</b>";
+                htmlVal = htmlVal.Replace("{{user-name}}", userNameStr);
+
+                // Replace the logo picture... will not work in within the SRV environment, and instead displays a red
+                // box with an X where the logo is supposed to be. This will surface howevever, in the actual SRV GUI.
+                htmlVal = htmlVal.Replace("Logo", "Logo\" align=\"right\" width=\"100%\"; height=\"auto\"");
+                // These are plain text replacements over the whole document. Any "475", "125" or
+                // "150" anywhere, including in names or text, is rewritten too.
+                htmlVal = htmlVal.Replace("475", "100%");
+                htmlVal = htmlVal.Replace("125", "30%");
+                htmlVal = htmlVal.Replace("<tr>", "<tr height=\"auto\">");
+                htmlVal = htmlVal.Replace("<td style=", "<td width=\"auto\" style=");
+
+                // This runs after the "125" replacement. Both run over the whole string, so their
+                // order decides which one rewrites text where the two digit runs overlap.
+                htmlVal = htmlVal.Replace("150", "25%\" height=\"auto\"");
+                // Escaped angle brackets are decoded into real markup here, so that the later
+                // "href=" scan also sees links that arrived escaped.
+                htmlVal = htmlVal.Replace("&lt;", "<");
+                htmlVal = htmlVal.Replace("&gt;", ">");
+
+                // WEIRD: Displays as < nbsp; . This is due to the fact it is between brackets.
+                htmlVal = htmlVal.Replace("&nbsp;", "");
+                // The longer forms are removed before the bare "nbsp;". Otherwise, stripping
+                // "nbsp;" first would leave behind a stray "&" or "&amp;".
+                htmlVal = htmlVal.Replace("&amp;nbsp;", "");
+                htmlVal = htmlVal.Replace("nbsp;", "");
+
+                // Remove blank space after head tag
+                htmlVal = htmlVal.Replace("<head></head>", "");
+
+                // Work around bug that selecting a hyperlink will not take you there, since it defaults to a # value
+                htmlVal = htmlVal.Replace("\"#\"", "\"http://www.google.com\"");
+
+                // The scan finds every "href=". AddTarget moves startPoint forward each time, so
+                // each link is processed once and the loop ends.
+                int startPoint = 0;
+                int htmlStart = htmlVal.IndexOf("href=", startPoint);
+
+                // Force the hyperlinks to open up to their own page: Make sure that we do not have to worry about
+                // re-entrancy.
+                while (htmlStart > 0)
+                {
+                    // AddTarget looks for "ref=", which matches inside "href=". It therefore lands
+                    // on the link just found.
+                    htmlVal = AddTarget(htmlVal, ref startPoint);
+                    htmlStart = htmlVal.IndexOf("href=", startPoint);
+                }
+            }
+            catch (ArgumentException argEx)
+            {
+                // Both handlers write to the event log and fill the short and detailed error
+                // texts. They do not rethrow, so the caller still receives the partly processed
+                // HTML.
+                AdvMessageActionProgram.InternalReportError(String.Format("ArgumentException: {0}", argEx.Message),
+                    System.Diagnostics.EventLogEntryType.Error);
+
+                // color code the error for the event log.
+                string errLog = String.Format("Exception caught reformatHtml. ArgumentException:\r\n.{0}", argEx.Message);
+                AdvMessageActionProgram.FillShortErrorMessage(argEx.Message);
+                // DetailedError is appended to, not replaced, so errors from earlier steps stay in
+                // the text.
+                AdvMessageActionProgram.DetailedError += "\n Exception caught reformatHtml. ArgumentException \n ";
+                AdvMessageActionProgram.DetailedError += argEx.StackTrace;
+
+            }
+            catch (Exception e)
+            {
+                AdvMessageActionProgram.InternalReportError(String.Format("Exception: {0}", e.Message),
+                    System.Diagnostics.EventLogEntryType.Error);
+
+                // color code the error for the event log.
+                string errLog = String.Format("Exception caught reformatHtml. Exception:\r\n.{0}", e.Message);
+                AdvMessageActionProgram.FillShortErrorMessage(e.Message);
+                AdvMessageActionProgram.DetailedError += "\n Exception caught reformatHtml. Exception \n ";
+                AdvMessageActionProgram.DetailedError += e.StackTrace;
+            }
+            // assign the changed html to the final string.
+            rtnString = htmlVal;
+            
+            return rtnString;
+        }
+    }
+}
