@@ -1,6 +1,9 @@
 using System;
+using System.Security.Cryptography;
+using System.Xml;
 using Arellia.Data.Contracts.Agent.ApplicationControl.Actions;
 using Thycotic.Security.Cryptography.Algorithms;
+using Microsoft.Win32;
 using Thycotic.Serialization;
 
 namespace PrivilegeManager.AdvMessageAction.Helpers
@@ -28,6 +31,43 @@ namespace PrivilegeManager.AdvMessageAction.Helpers
             // fails at construction rather than at the first load.
             _serializer = serializer ?? throw new ArgumentNullException(nameof(serializer));
             _xmlSignatureVerifier = xmlSignatureVerifier ?? throw new ArgumentNullException(nameof(xmlSignatureVerifier));
+        }
+
+        /// <summary>
+        /// Loads the action <paramref name="actionId"/> from the signed XML action lists whose paths are the
+        /// string values of HKLM\<see cref="RegistryActionPath"/>\Files.
+        /// </summary>
+        public DisplayAdvancedMessageContract LoadAdvancedMessageAction(Guid actionId)
+        {
+            using (RegistryKey filesKey = Registry.LocalMachine.OpenSubKey(RegistryActionPath + @"\Files"))
+            {
+                foreach (string valueName in filesKey?.GetValueNames() ?? new string[0])
+                {
+                    if (!(filesKey.GetValue(valueName) is string filePath))
+                    {
+                        continue;
+                    }
+
+                    // The signature checks the exact text, whitespace included.
+                    XmlDocument document = new XmlDocument { PreserveWhitespace = true };
+                    document.Load(filePath);
+                    if (!_xmlSignatureVerifier.VerifySignature(document))
+                    {
+                        throw new CryptographicException(String.Format("The signature of the action list {0} does not verify.", filePath));
+                    }
+
+                    foreach (XmlElement element in document.GetElementsByTagName(nameof(DisplayAdvancedMessageContract), "*"))
+                    {
+                        DisplayAdvancedMessageContract action = _serializer.Deserialize<DisplayAdvancedMessageContract>(element.OuterXml);
+                        if (action.Id == actionId)
+                        {
+                            return action;
+                        }
+                    }
+                }
+            }
+
+            throw new ApplicationActionNotFoundException(String.Format("The application action {0} was not found.", actionId));
         }
     }
 }
