@@ -99,20 +99,11 @@ namespace PrivilegeManager.AdvMessageAction.Helpers
 
             try
             {
-                // The tokens are replaced before the markup edits below, so the inserted names go
-                // through the same later replacements.
-                htmlVal = htmlVal.Replace("{{app-name}}", appNameStr);
-
-                string userNameStr = "<b>";
-                userNameStr += domainNameLwr;
-                userNameStr += "</b>";
-                htmlVal = htmlVal.Replace("{{user-name}}", userNameStr);
-
                 // Replace the logo picture... will not work in within the SRV environment, and instead displays a red
                 // box with an X where the logo is supposed to be. This will surface howevever, in the actual SRV GUI.
                 htmlVal = htmlVal.Replace("Logo", "Logo\" align=\"right\" width=\"100%\"; height=\"auto\"");
                 // These are plain text replacements over the whole document. Any "475", "125" or
-                // "150" anywhere, including in names or text, is rewritten too.
+                // "150" anywhere in the message, including its text, is rewritten too.
                 htmlVal = htmlVal.Replace("475", "100%");
                 htmlVal = htmlVal.Replace("125", "30%");
                 htmlVal = htmlVal.Replace("<tr>", "<tr height=\"auto\">");
@@ -138,6 +129,14 @@ namespace PrivilegeManager.AdvMessageAction.Helpers
 
                 // Work around bug that selecting a hyperlink will not take you there, since it defaults to a # value
                 htmlVal = htmlVal.Replace("\"#\"", "\"http://www.google.com\"");
+
+                // The tokens are replaced after the markup edits above, so the inserted names come out as given.
+                htmlVal = htmlVal.Replace("{{app-name}}", appNameStr);
+
+                string userNameStr = "<b>";
+                userNameStr += domainNameLwr;
+                userNameStr += "</b>";
+                htmlVal = htmlVal.Replace("{{user-name}}", userNameStr);
 
                 // The scan finds every "href=". AddTarget moves startPoint forward each time, so
                 // each link is processed once and the loop ends.
