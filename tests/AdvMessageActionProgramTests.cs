@@ -20,6 +20,7 @@ namespace PrivilegeManager.AdvMessageAction.Tests
         private const string FilesKeyPath = @"SOFTWARE\Arellia\Agent\ApplicationControl\Actions\Files";
         private static readonly string _tempDir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
         private static readonly string _listPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "actions.xml");
+        private static readonly IXmlLoader _loader = new XmlLoader(new XmlDataContractSerializer(), new XmlSignatureAlgorithm());
 
         static AdvMessageActionProgramTests()
         {
@@ -67,8 +68,7 @@ namespace PrivilegeManager.AdvMessageAction.Tests
         public void UnknownIdIsNotFoundAndMainFailsWithShortError()
         {
             string unknownId = Guid.NewGuid().ToString();
-            IXmlLoader loader = new XmlLoader(new XmlDataContractSerializer(), new XmlSignatureAlgorithm());
-            Assert.Throws<ApplicationActionNotFoundException>(() => loader.LoadAdvancedMessageAction(new Guid(unknownId)));
+            Assert.Throws<ApplicationActionNotFoundException>(() => _loader.LoadAdvancedMessageAction(new Guid(unknownId)));
 
             int exitCode = RunMain(new[] { unknownId, "setup.exe" }, out string output);
 
@@ -91,9 +91,8 @@ namespace PrivilegeManager.AdvMessageAction.Tests
 
             try
             {
-                IXmlLoader loader = new XmlLoader(new XmlDataContractSerializer(), new XmlSignatureAlgorithm());
                 CryptographicException refused = Assert.Throws<CryptographicException>(
-                    () => loader.LoadAdvancedMessageAction(new Guid(SampleActionId)));
+                    () => _loader.LoadAdvancedMessageAction(new Guid(SampleActionId)));
                 Assert.Contains(changedPath, refused.Message);
             }
             finally
