@@ -27,15 +27,20 @@ namespace PrivilegeManager.AdvMessageAction.Tests
             Directory.CreateDirectory(_tempDir);
             Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(_tempDir, "registry"));
             Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", "local:" + Path.Combine(_tempDir, "eventlog"));
-            using (RegistryKey filesKey = Registry.LocalMachine.CreateSubKey(FilesKeyPath))
-            {
-                filesKey.SetValue("actions", _listPath);
-            }
+            RegisterList(_listPath);
         }
 
         public AdvMessageActionProgramTests()
         {
             AdvMessageActionProgram.ShortErrorMessage = null;
+        }
+
+        private static void RegisterList(string path)
+        {
+            using (RegistryKey filesKey = Registry.LocalMachine.CreateSubKey(FilesKeyPath))
+            {
+                filesKey.SetValue("actions", path);
+            }
         }
 
         private static int RunMain(string[] args, out string output)
@@ -84,11 +89,7 @@ namespace PrivilegeManager.AdvMessageAction.Tests
         {
             string changedPath = Path.Combine(_tempDir, "changed.xml");
             File.WriteAllText(changedPath, File.ReadAllText(_listPath).Replace("needs approval", "is approved"));
-            using (RegistryKey filesKey = Registry.LocalMachine.CreateSubKey(FilesKeyPath))
-            {
-                filesKey.SetValue("changed", changedPath);
-            }
-
+            RegisterList(changedPath);
             try
             {
                 CryptographicException refused = Assert.Throws<CryptographicException>(
@@ -97,10 +98,7 @@ namespace PrivilegeManager.AdvMessageAction.Tests
             }
             finally
             {
-                using (RegistryKey filesKey = Registry.LocalMachine.CreateSubKey(FilesKeyPath))
-                {
-                    filesKey.DeleteValue("changed");
-                }
+                RegisterList(_listPath);
             }
         }
 
