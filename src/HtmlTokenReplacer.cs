@@ -1,4 +1,6 @@
 using System;
+using System.Net;
+using System.Text.RegularExpressions;
 
 using PrivilegeManager.AdvMessageAction;
 
@@ -94,7 +96,8 @@ namespace PrivilegeManager.AdvMessageAction.Helpers
 
             // Replace the app name and the user name
             string appNameStr = "<b>";
-            appNameStr += procNameStr;
+            // The name is HTML-encoded, so angle brackets or entities in a file name show as text.
+            appNameStr += WebUtility.HtmlEncode(procNameStr);
             appNameStr += "</b>";
 
             try
@@ -102,16 +105,14 @@ namespace PrivilegeManager.AdvMessageAction.Helpers
                 // Replace the logo picture... will not work in within the SRV environment, and instead displays a red
                 // box with an X where the logo is supposed to be. This will surface howevever, in the actual SRV GUI.
                 htmlVal = htmlVal.Replace("Logo", "Logo\" align=\"right\" width=\"100%\"; height=\"auto\"");
-                // These are plain text replacements over the whole document. Any "475", "125" or
-                // "150" anywhere in the message, including its text, is rewritten too.
-                htmlVal = htmlVal.Replace("475", "100%");
-                htmlVal = htmlVal.Replace("125", "30%");
+                // "475", "125" and "150" are rewritten only where they are a whole quoted attribute value,
+                // such as width="475", so the message text and link addresses keep their digits.
+                htmlVal = Regex.Replace(htmlVal, "(?<==\")475(?=\")", "100%");
+                htmlVal = Regex.Replace(htmlVal, "(?<==\")125(?=\")", "30%");
                 htmlVal = htmlVal.Replace("<tr>", "<tr height=\"auto\">");
                 htmlVal = htmlVal.Replace("<td style=", "<td width=\"auto\" style=");
 
-                // This runs after the "125" replacement. Both run over the whole string, so their
-                // order decides which one rewrites text where the two digit runs overlap.
-                htmlVal = htmlVal.Replace("150", "25%\" height=\"auto\"");
+                htmlVal = Regex.Replace(htmlVal, "(?<==\")150(?=\")", "25%\" height=\"auto\"");
                 // Escaped angle brackets are decoded into real markup here, so that the later
                 // "href=" scan also sees links that arrived escaped.
                 htmlVal = htmlVal.Replace("&lt;", "<");

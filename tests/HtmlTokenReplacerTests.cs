@@ -18,6 +18,17 @@ namespace PrivilegeManager.AdvMessageAction.Tests
             string userName = (Environment.UserDomainName + "\\" + Environment.UserName).ToLower();
             Assert.Equal("<p><b>Logo1250.exe</b> <b>" + userName + "</b></p>"
                 + "<a href=\"https://example.com\" target=\"_blank\">x</a>", page);
+            Assert.Equal("<b>&lt;i&gt;x&amp;lt;.exe</b>", HtmlTokenReplacer.reformatHtml("{{app-name}}", "<i>x&lt;.exe"));
+        }
+
+        [Fact]
+        public void ResizesQuotedDimensionsOnly()
+        {
+            string page = HtmlTokenReplacer.reformatHtml(
+                "<td width=\"475\" height=\"125\">Call 150-1250</td><img width=\"150\" src=\"/kb/475\">", "app.exe");
+
+            Assert.Equal("<td width=\"100%\" height=\"30%\">Call 150-1250</td>"
+                + "<img width=\"25%\" height=\"auto\"\" src=\"/kb/475\">", page);
         }
 
         [Fact]
