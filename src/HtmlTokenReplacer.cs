@@ -162,8 +162,6 @@ namespace PrivilegeManager.AdvMessageAction.Helpers
                 AdvMessageActionProgram.InternalReportError(String.Format("ArgumentException: {0}", argEx.Message),
                     System.Diagnostics.EventLogEntryType.Error);
 
-                // color code the error for the event log.
-                string errLog = String.Format("Exception caught reformatHtml. ArgumentException:\r\n.{0}", argEx.Message);
                 AdvMessageActionProgram.FillShortErrorMessage(argEx.Message);
                 // DetailedError is appended to, not replaced, so errors from earlier steps stay in
                 // the text.
@@ -176,8 +174,6 @@ namespace PrivilegeManager.AdvMessageAction.Helpers
                 AdvMessageActionProgram.InternalReportError(String.Format("Exception: {0}", e.Message),
                     System.Diagnostics.EventLogEntryType.Error);
 
-                // color code the error for the event log.
-                string errLog = String.Format("Exception caught reformatHtml. Exception:\r\n.{0}", e.Message);
                 AdvMessageActionProgram.FillShortErrorMessage(e.Message);
                 AdvMessageActionProgram.DetailedError += "\n Exception caught reformatHtml. Exception \n ";
                 AdvMessageActionProgram.DetailedError += e.StackTrace;
