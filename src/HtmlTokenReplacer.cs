@@ -73,11 +73,9 @@ namespace PrivilegeManager.AdvMessageAction.Helpers
         {
             // This placeholder is returned only when htmlVal is null or empty. Any other input
             // comes back processed, even if an exception stopped processing partway.
-            string rtnString = "<html>Test</html>";
-
             if (string.IsNullOrEmpty(htmlVal) == true)
             {
-                return rtnString;
+                return "<html>Test</html>";
             }
 
             // The fallback name keeps the {{app-name}} token from being replaced with an empty
@@ -178,10 +176,8 @@ namespace PrivilegeManager.AdvMessageAction.Helpers
                 AdvMessageActionProgram.DetailedError += "\n Exception caught reformatHtml. Exception \n ";
                 AdvMessageActionProgram.DetailedError += e.StackTrace;
             }
-            // assign the changed html to the final string.
-            rtnString = htmlVal;
-            
-            return rtnString;
+
+            return htmlVal;
         }
     }
 }
